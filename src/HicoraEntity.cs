@@ -9,7 +9,7 @@ namespace FenvoRix.OnSiteHicora
 
         protected static WebResponseRetriever GetNewWebResponseRetriever(string endPointPath, WebResponseRetriever.HttpRequestMethodEnum requestMethod)
         {
-            return new WebResponseRetriever(HICORA_BASE_ADDRESS, endPointPath, requestMethod);
+            return new WebResponseRetriever(My.MySettings.Default.HicoraBaseAddress, endPointPath, requestMethod);
         }
     }
 }

@@ -15,5 +15,14 @@ namespace FenvoRix.OnSiteHicora.My {
                 return defaultInstance;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute(global::FenvoRix.OnSiteHicora.HicoraEntity.HICORA_BASE_ADDRESS)]
+        public string HicoraBaseAddress {
+            get {
+                return ((string)(this["HicoraBaseAddress"]));
+            }
+        }
     }
 }
