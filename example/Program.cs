@@ -47,6 +47,7 @@ namespace FenvoRix.OnSiteHicora.Example
                 if (refusal != null)
                 {
                     var error = refusal.InvalidRequestResponse;
+                    Console.Error.WriteLine("HttpStatusCode: " + refusal.HttpStatusCode);
                     Console.Error.WriteLine("ErrorType: " + error.ErrorType);
                     Console.Error.WriteLine("ErrorCode: " + error.ErrorResponse.ErrorCode);
                     Console.Error.WriteLine("Description: " + error.ErrorResponse.Description);

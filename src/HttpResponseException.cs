@@ -15,7 +15,7 @@ namespace FenvoRix.OnSiteHicora
         protected HttpResponseException(string message, Exception nestedException = null) 
             : base(message, nestedException)
         {
-            this.m_HttpStatusCode = HttpStatusCode;
+            this.m_HttpStatusCode = ((nestedException as WebException)?.Response as HttpWebResponse)?.StatusCode ?? 0;
         }
 
         public HttpStatusCode HttpStatusCode

@@ -16,6 +16,10 @@ namespace FenvoRix.OnSiteHicora
             {
                 return _ErrorType;
             }
+            set
+            {
+                _ErrorType = value;
+            }
         }
 
         [JsonProperty("ErrorResponse")]
