@@ -8,7 +8,7 @@ namespace FenvoRix.OnSiteHicora
         private OAuthTokenError _InvalidRequestResponse;
 
         public InvalidRequestResponseException(WebRequest originalRequest, OAuthTokenError invalidRequestResponse, Exception nestedException = null)
-            : base(string.Format("Remote server call {0} {1} resulted in a http error {2} {3}", originalRequest.Method, originalRequest.RequestUri, invalidRequestResponse.ErrorResponse.ErrorCode, invalidRequestResponse.ErrorResponse.Description), nestedException)
+            : base(string.Format("Remote server call {0} {1} resulted in a http error {2} {3}", originalRequest.Method, originalRequest.RequestUri, invalidRequestResponse?.ErrorResponse?.ErrorCode, invalidRequestResponse?.ErrorResponse?.Description), nestedException)
         {
             this._InvalidRequestResponse = invalidRequestResponse;
         }

@@ -44,7 +44,7 @@ namespace FenvoRix.OnSiteHicora
         {
             var entityInstance = GetNewWebResponseRetriever(METADATA_URI_ADDRESS, WebResponseRetriever.HttpRequestMethodEnum.Get);
 
-            entityInstance.Headers.Add("Authorization", "Basic " + Convert.ToBase64String(Encoding.Unicode.GetBytes(clientApplicationName + ":" + clientSecret)));
+            entityInstance.Headers.Add("Authorization", "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(clientApplicationName + ":" + clientSecret)));
             return entityInstance.GetEntity<Metadata>();
         }
     }

@@ -105,7 +105,7 @@ namespace FenvoRix.OnSiteHicora
 
         protected string ToHttpQueryString(NameValueCollection parameters)
         {
-            var postDataList = parameters.AllKeys.Select(s => string.Format("{0}={1}", s, parameters[s])).ToList();
+            var postDataList = parameters.AllKeys.Select(s => string.Format("{0}={1}", WebUtility.UrlEncode(s), WebUtility.UrlEncode(parameters[s]))).ToList();
 
             return string.Join("&", postDataList);
         }
@@ -141,6 +141,7 @@ namespace FenvoRix.OnSiteHicora
             if ((RequestMethod == HttpRequestMethodEnum.Post) && (PostParameters != null))
             {
                 byte[] dataContetBytes = Encoding.UTF8.GetBytes(ToHttpQueryString(PostParameters));
+                hicoraRequest.ContentType = "application/x-www-form-urlencoded";
                 hicoraRequest.ContentLength = dataContetBytes.Length;
 
  

@@ -27,6 +27,14 @@ namespace FenvoRix.OnSiteHicora.Tests
         }
 
         [Fact]
+        public void SignInSendsAPasswordWithFormCharacters()
+        {
+            var token = OAuthToken.GetNewAuthenticationToken(HicoraServerFixture.CLIENT, HicoraServerFixture.SECRET, "form.user", "a&b=c+d %");
+
+            Assert.Equal("/api/accounts/1002", token.RelativeEndpointPath);
+        }
+
+        [Fact]
         public void RenewalReturnsANewToken()
         {
             var token = OAuthToken.GetNewAuthenticationToken(HicoraServerFixture.CLIENT, HicoraServerFixture.SECRET, HicoraServerFixture.USER, HicoraServerFixture.PASSWORD);
@@ -52,7 +60,7 @@ namespace FenvoRix.OnSiteHicora.Tests
         public void GetEntityAppendsTheQueryString()
         {
             var retriever = new WebResponseRetriever(m_Fixture.BaseAddress, Metadata.METADATA_URI_ADDRESS, WebResponseRetriever.HttpRequestMethodEnum.Get);
-            retriever.Headers.Add("Authorization", "Basic " + System.Convert.ToBase64String(Encoding.Unicode.GetBytes(HicoraServerFixture.CLIENT + ":" + HicoraServerFixture.SECRET)));
+            retriever.Headers.Add("Authorization", "Basic " + System.Convert.ToBase64String(Encoding.UTF8.GetBytes(HicoraServerFixture.CLIENT + ":" + HicoraServerFixture.SECRET)));
 
             var metadata = retriever.GetEntity<Metadata>("page=1");
 

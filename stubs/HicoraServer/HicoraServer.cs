@@ -165,21 +165,25 @@ namespace FenvoRix.OnSiteHicora.Stubs
             return m_Data[list].AsArray().FirstOrDefault(item => (string)item[key] == value);
         }
 
-        // name=value pairs joined by &, as WebResponseRetriever writes them: not URL-encoded
+        // an application/x-www-form-urlencoded body; a body of any other content type holds no fields
         private static Dictionary<string, string> ReadForm(HttpListenerRequest request)
         {
             var form = new Dictionary<string, string>();
+            if (request.ContentType == null || !request.ContentType.StartsWith("application/x-www-form-urlencoded"))
+            {
+                return form;
+            }
             using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
             {
                 foreach (var pair in reader.ReadToEnd().Split('&').Select(p => p.Split('=', 2)).Where(p => p.Length == 2))
                 {
-                    form[pair[0]] = pair[1];
+                    form[WebUtility.UrlDecode(pair[0])] = WebUtility.UrlDecode(pair[1]);
                 }
             }
             return form;
         }
 
-        // "Basic " + Base64 of the UTF-16 bytes of "client:secret", as Metadata.GetNewMetaData writes it
+        // "Basic " + Base64 of the UTF-8 bytes of "client:secret"
         private static string[] BasicCredentials(string header)
         {
             if (header == null || !header.StartsWith("Basic "))
@@ -188,7 +192,7 @@ namespace FenvoRix.OnSiteHicora.Stubs
             }
             try
             {
-                return Encoding.Unicode.GetString(Convert.FromBase64String(header.Substring(6))).Split(':', 2);
+                return Encoding.UTF8.GetString(Convert.FromBase64String(header.Substring(6))).Split(':', 2);
             }
             catch (FormatException)
             {
