@@ -140,14 +140,14 @@ namespace FenvoRix.OnSiteHicora
 
             if ((RequestMethod == HttpRequestMethodEnum.Post) && (PostParameters != null))
             {
-                byte[] dataContetBytes = Encoding.UTF8.GetBytes(ToHttpQueryString(PostParameters));
+                byte[] dataContentBytes = Encoding.UTF8.GetBytes(ToHttpQueryString(PostParameters));
                 hicoraRequest.ContentType = "application/x-www-form-urlencoded";
-                hicoraRequest.ContentLength = dataContetBytes.Length;
+                hicoraRequest.ContentLength = dataContentBytes.Length;
 
  
                 using (Stream requestWriter = hicoraRequest.GetRequestStream())
                 {
-                    requestWriter.Write(dataContetBytes, 0, dataContetBytes.Length);
+                    requestWriter.Write(dataContentBytes, 0, dataContentBytes.Length);
                 }
             }
 
