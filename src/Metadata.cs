@@ -42,10 +42,10 @@ namespace FenvoRix.OnSiteHicora
 
         public static Metadata GetNewMetaData(string clientApplicationName, string clientSecret)
         {
-            var entityInstance = GetNewWebResponseRetriever(METADATA_URI_ADDRESS, WebResponseRetriever.HttpRequestMethodEnum.Get);
+            var webResponseRetriever = GetNewWebResponseRetriever(METADATA_URI_ADDRESS, WebResponseRetriever.HttpRequestMethodEnum.Get);
 
-            entityInstance.Headers.Add("Authorization", "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(clientApplicationName + ":" + clientSecret)));
-            return entityInstance.GetEntity<Metadata>();
+            webResponseRetriever.Headers.Add("Authorization", "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(clientApplicationName + ":" + clientSecret)));
+            return webResponseRetriever.GetEntity<Metadata>();
         }
     }
 }

@@ -48,26 +48,26 @@ namespace FenvoRix.OnSiteHicora
 
         public static OAuthToken GetNewAuthenticationToken(string clientApplicationName, string clientSecret, string userName, string password)
         {
-            var entityInstance = GetNewWebResponseRetriever(OAUTHTOKEN_URI_ADDRESS, WebResponseRetriever.HttpRequestMethodEnum.Post);
+            var webResponseRetriever = GetNewWebResponseRetriever(OAUTHTOKEN_URI_ADDRESS, WebResponseRetriever.HttpRequestMethodEnum.Post);
 
-            entityInstance.PostParameters.Add("GrantType", "Password");
-            entityInstance.PostParameters.Add("ClientID", clientApplicationName);
-            entityInstance.PostParameters.Add("ClientSecret", clientSecret);
-            entityInstance.PostParameters.Add("Scope", "Basic");
-            entityInstance.PostParameters.Add("Username", userName);
-            entityInstance.PostParameters.Add("Password", password);
-            return entityInstance.GetEntity<OAuthToken>();
+            webResponseRetriever.PostParameters.Add("GrantType", "Password");
+            webResponseRetriever.PostParameters.Add("ClientID", clientApplicationName);
+            webResponseRetriever.PostParameters.Add("ClientSecret", clientSecret);
+            webResponseRetriever.PostParameters.Add("Scope", "Basic");
+            webResponseRetriever.PostParameters.Add("Username", userName);
+            webResponseRetriever.PostParameters.Add("Password", password);
+            return webResponseRetriever.GetEntity<OAuthToken>();
         }
 
         public static OAuthToken RefreshAuthToken(string clientApplicationName, string clientSecret, string refreshToken)
         {
-            var entityInstance = GetNewWebResponseRetriever(OAUTHTOKEN_URI_ADDRESS, WebResponseRetriever.HttpRequestMethodEnum.Post);
+            var webResponseRetriever = GetNewWebResponseRetriever(OAUTHTOKEN_URI_ADDRESS, WebResponseRetriever.HttpRequestMethodEnum.Post);
 
-            entityInstance.PostParameters.Add("GrantType", "RefreshToken");
-            entityInstance.PostParameters.Add("RefreshToken", refreshToken);
-            entityInstance.PostParameters.Add("ClientID", clientApplicationName);
-            entityInstance.PostParameters.Add("ClientSecret", clientSecret);
-            return entityInstance.GetEntity<OAuthToken>();
+            webResponseRetriever.PostParameters.Add("GrantType", "RefreshToken");
+            webResponseRetriever.PostParameters.Add("RefreshToken", refreshToken);
+            webResponseRetriever.PostParameters.Add("ClientID", clientApplicationName);
+            webResponseRetriever.PostParameters.Add("ClientSecret", clientSecret);
+            return webResponseRetriever.GetEntity<OAuthToken>();
         }
     }
 }
