@@ -5,11 +5,11 @@ using Xunit;
 namespace FenvoRix.OnSiteHicora.Tests
 {
     [Collection("Hicora server")]
-    public class JobTests
+    public class SuccessfulCallTests
     {
         private readonly HicoraServerFixture m_Fixture;
 
-        public JobTests(HicoraServerFixture fixture)
+        public SuccessfulCallTests(HicoraServerFixture fixture)
         {
             m_Fixture = fixture;
         }
